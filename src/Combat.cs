@@ -88,9 +88,12 @@ public class Combat : MonoBehaviour
                 actingCharacter.GetComponent<Stats>().Attack(ChooseHeroTarget(characters));
                 actingCharacter.GetComponent<Stats>().initiative -= 10;
                 GameOver();
-                // Zombies act at once and recurse straight into the next turn; hero turns instead
-                // wait for a button press to call NextTurn.
-                NextTurn();
+                // Zombies act at once and recurse straight into the next turn unless the heroes have
+                // lost; hero turns instead wait for a button press to call NextTurn.
+                if (heroes.Count > 0)
+                {
+                    NextTurn();
+                }
             }
             else
             {
@@ -102,9 +105,9 @@ public class Combat : MonoBehaviour
         else
         {
             inactiveCharacterCounter += 1;
-            // Counts turns found inactive; a new round starts only while the count stays below the
+            // Counts turns found inactive; a new round starts only while the count does not exceed the
             // number of fighters.
-            if (inactiveCharacterCounter < characters.Count)
+            if (inactiveCharacterCounter <= characters.Count)
             {
                 RoundStart();
             }    
@@ -121,6 +124,9 @@ public class Combat : MonoBehaviour
 
     int CheckGameEnd()
     {
+        // The dead leave characters; they leave heroes and enemies here.
+        heroes.RemoveAll(hero => !characters.Contains(hero));
+        enemies.RemoveAll(enemy => !characters.Contains(enemy));
         if (heroes.Count == 0)
         {
             // Codes: 0 continue, 1 win, 2 loss.
