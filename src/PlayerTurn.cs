@@ -67,7 +67,7 @@ public class PlayerTurn : MonoBehaviour
                     break;
             }
         }
-        if (actingHero.name == "Thief")
+        else if (actingHero.name == "Thief")
         {
             switch (action)
             {
