@@ -113,6 +113,8 @@ namespace UnityEngine
             {
                 Notify(target, "OnDisable");
             }
+            // Its children were notified with it.
+            target.activeSelf = false;
             foreach (Transform child in target.transform.children.ToList())
             {
                 Remove(child.gameObject);
