@@ -11,7 +11,6 @@ using UnityEngine.UI;
 public static class Host
 {
     static int difficulty;
-    static string lastLabel = "";
 
     public static void Main(string[] args)
     {
@@ -57,9 +56,7 @@ public static class Host
         for (bool loaded = true; loaded; click = null)
         {
             loaded = Engine.Frame(click);
-            string label = GUILayout.Shown.LastOrDefault() ?? "";
-            log.Append(label.StartsWith(lastLabel) ? label.Substring(lastLabel.Length) : label);
-            lastLabel = label;
+            log.Append(GUILayout.Shown.LastOrDefault());
         }
         var screen = new StringBuilder("\n");
         foreach (Text text in Engine.Active<Text>())

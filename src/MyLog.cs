@@ -18,16 +18,16 @@ public class MyLog : MonoBehaviour
         Application.logMessageReceived -= HandleLog;
     }
     /// <summary>
-    /// Every log message is kept and the whole queue is rebuilt into one string drawn by OnGUI.
+    /// Only the newest ten or so entries are kept, rebuilt into one string drawn by OnGUI.
     /// </summary>
     void HandleLog(string logString, string stackTrace, LogType type)
     {
         myLog = logString;
         string newString = "\n" + myLog;
         myLogQueue.Enqueue(newString);
-        if (myLog.Length > 10)
+        if (myLogQueue.Count > 10)
         {
-            myLog.Remove(0);
+            myLogQueue.Dequeue();
         }
         // Exceptions also get their stack trace added as a separate entry.
         if (type == LogType.Exception)

@@ -151,6 +151,9 @@ public class GameTests
         Assert.Equal(1000, Stats("Thief").currentHP);
         Assert.Contains(" hits Knight for ", screen);
         Assert.NotNull(Acting());
+        // Once the Knight has fallen, the zombies turn on the Thief.
+        Stats("Knight").currentHP = 0;
+        PassUntil(() => Stats("Thief").currentHP < 1000);
     }
 
     [Fact]
@@ -217,7 +220,7 @@ public class GameTests
         {
             PassUntil(() => Acting() == hero);
             int initiative = Stats(hero).initiative;
-            Assert.Contains("log: no action chosen", Click("Zombie/Zombie Canvas/Zombie Button"));
+            Assert.Contains("log: no action chosen\n1. ", Click("Zombie/Zombie Canvas/Zombie Button"));
             Assert.Equal(hero, Acting());
             Assert.Equal(initiative, Stats(hero).initiative);
         }
