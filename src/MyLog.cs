@@ -22,8 +22,7 @@ public class MyLog : MonoBehaviour
     /// </summary>
     void HandleLog(string logString, string stackTrace, LogType type)
     {
-        myLog = logString;
-        string newString = "\n" + myLog;
+        string newString = "\n" + logString;
         myLogQueue.Enqueue(newString);
         if (myLogQueue.Count > 10)
         {
