@@ -35,9 +35,9 @@ public class MyLog : MonoBehaviour
             myLogQueue.Enqueue(newString);
         }
         myLog = string.Empty;
-        foreach (string mylog in myLogQueue)
+        foreach (string entry in myLogQueue)
         {
-            myLog += mylog;
+            myLog += entry;
         }
     }
 
